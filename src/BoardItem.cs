@@ -78,6 +78,8 @@ public class BoardItem : MonoBehaviour,IPointerDownHandler,IPointerUpHandler,IPo
 		{
 			GetComponent<Image>().sprite = KImage;
 		}
+		else
+			GetComponent<Image>().sprite = DefaultImage;
 
 		if (hasCoin)
 		{
@@ -166,7 +168,7 @@ public class BoardItem : MonoBehaviour,IPointerDownHandler,IPointerUpHandler,IPo
 				LeanTween.scale(gameObject, Vector2.zero, 0.4f).setEaseInBack().setOnComplete(() =>
 				{
 					Destroy(this.gameObject);
-					StartCoroutine(BoardManager.instance.ResetBoardAfterSwipe());
+					BoardManager.instance.StartCoroutine(BoardManager.instance.ResetBoardAfterSwipe());
 					GameDataController.instance.gamestate = GameDataController.GameState.Playing;
 					GameUIManager.instance.DisableSwipeForTwoPanel();
 					if (!AdsController.instance.isfromRewardedVideo)

@@ -239,7 +239,7 @@ public class ShopController : MonoBehaviour
                     break;
                 case RewardedVideoSource.AfterShopPanelClosed:
                     {
-                        if (currentScreen == GameUIManager.Screens.GamePlay)
+                        if (currentScreen == GameUIManager.Screens.Gameplayscreen)
                         {
                             instance.StartCoroutine(instance.AnimateCoinForGamePlay(RemoteConfigController.cost_of_video));
                         }
@@ -384,7 +384,7 @@ public class ShopController : MonoBehaviour
 
         yield return new WaitForSeconds(0.5f);
         Vector3 shopposition = Vector3.zero;
-        if (GameUIManager.instance.ActiveScreen == GameUIManager.Screens.GamePlay)
+        if (GameUIManager.instance.ActiveScreen == GameUIManager.Screens.Gameplayscreen)
         {
             shopposition = ShopButtonPosition.transform.position;
         }

@@ -1,0 +1,7 @@
+public enum BoosterButtons
+{
+    Shuffle,
+    Swap,
+    Delete,
+    Merge
+}

@@ -1,0 +1,9 @@
+public enum RewardedVideoSource
+{
+    None,
+    InGame,
+    AfterShopPanelClosed,
+    PauseMenuSwap,
+    DailyGift2X,
+    PauseMenuDelete
+}
