@@ -240,7 +240,7 @@ public static class Scenes
 
         var boosterBg = Panel("BoosterPanel", g, out ui.BoosterPanel);
         ui.BoosterPanelTitle = Label("BoosterTitle", boosterBg);
-        ui.BoosterPanelReturnText = Btn("BoosterReturnButton", boosterBg, ui.BoosterReturn).GetComponentInChildren<Text>();
+        ui.BoosterPanelReturnText = Btn("BoosterReturnButton", boosterBg, ui.BoosterReturn).transform.Find("Text").GetComponent<Text>();
 
         level.BurstPrefab = BurstPrefab();
 
@@ -249,8 +249,10 @@ public static class Scenes
         Label("GameOverText", pauseBg, "game_over");
         Btn("ContinueButton", pauseBg, ui.ClosePauseMenu);
         Btn("NewGameButton", pauseBg, board.PlayNewGame);
-        Btn("WatchSwapButton", pauseBg, () => shop.WatchRVForBooster(0), "booster_swap");
-        Btn("WatchDeleteButton", pauseBg, () => shop.WatchRVForBooster(1), "booster_delete");
+        Btn("PauseSwapButton", pauseBg, board.Swap, "booster_swap");
+        Btn("PauseDeleteButton", pauseBg, board.Hammer, "booster_delete");
+        Btn("WatchSwapButton", pauseBg, () => shop.WatchRVForBooster(0), "watch");
+        Btn("WatchDeleteButton", pauseBg, () => shop.WatchRVForBooster(1), "watch");
         var yesNoBg = Panel("YesNoMenu", top, out ui.YesNoMenuPanel);
         Label("QuestionText", yesNoBg, "restart_question");
         Btn("YesButton", yesNoBg, board.PlayNewGame, "yes");

@@ -376,7 +376,7 @@ namespace UnityEngine
         {
             try
             {
-                if (!c.it.MoveNext()) { c.done = true; return; }
+                if (!c.it.MoveNext()) { c.done = true; foreach (var p in cos.ToArray()) if (!p.done && p.w == c) Next(p); return; }
             }
             catch (Exception x) { c.done = true; Debug.LogException(x); return; }
             var y = c.it.Current;
