@@ -188,6 +188,7 @@ public static class Scenes
         board.BoardSizeText = Label("BoardSizeText", mainMenu.transform);
         board.boardSizes = new List<BoardManager.BoardSize> { BoardManager.BoardSize._4X4, BoardManager.BoardSize._5X5 };
         shop.shoppositiononmainmenu = Node("ShopPositionOnMainMenu", mainMenu.transform).transform;
+        shop.shoppositiononmainmenu.localPosition = new Vector3(380, 700, 0);
 
         // Gameplay
         var gameplay = Node("Gameplay", top, false);
@@ -200,6 +201,7 @@ public static class Scenes
         level.LevelText = Label("LevelText", g);
         var position = Node("ShopButtonPosition", g);
         position.GetComponent<RectTransform>().sizeDelta = new Vector2(200, 100);
+        position.transform.localPosition = new Vector3(380, 860, 0);
         board.ShopButtonposition = position;
         shop.ShopButtonPosition = position;
         var home = Btn("HomeButton", g, ui.Home);

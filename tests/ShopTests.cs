@@ -14,6 +14,20 @@ public class ShopTests
         return Engine.Log.Count(line => line.Contains(text));
     }
 
+    // Steps three seconds of play: how close a flying coin comes to that place.
+    static float Closest(string place)
+    {
+        var target = Play.Find(place).transform.position;
+        float closest = float.MaxValue;
+        for (int frame = 0; frame < 180; frame++)
+        {
+            Engine.Step();
+            foreach (var coin in Resources.FindObjectsOfTypeAll<Transform>().Where(t => t.name == "CoinImage(Clone)"))
+                closest = Math.Min(closest, Vector3.Distance(coin.position, target));
+        }
+        return closest;
+    }
+
     [Fact]
     public void Shop_shows_packs_and_only_a_paid_purchase_adds_coins()
     {
@@ -28,7 +42,8 @@ public class ShopTests
         Assert.False(Play.Data.isAdsRemoved());
 
         UnityPurchasing.MarkPaid(Product + "coinpack3");
-        Play.Do("click ShopButton", "click CoinPack3", "wait 3");
+        Play.Do("click ShopButton", "click CoinPack3");
+        Assert.True(Closest("ShopPositionOnMainMenu") < 1);
         Assert.Equal(800, Play.Data.credit);
         Assert.Equal(800, PlayerPrefs.GetInt("Credit"));
         Assert.True(Play.Data.isAdsRemoved());
@@ -72,7 +87,8 @@ public class ShopTests
         Play.Do("click PlayButton", "click ShopButton", "click CloseShopButton");
         Assert.Equal(GameUIManager.Screens.WatchPanel, Play.Screen);
         Assert.Equal("Watch a video and earn 25 coins", Play.Text("WatchInfo"));
-        Play.Do("click WatchButton", "wait 2");
+        Play.Do("click WatchButton");
+        Assert.True(Closest("ShopButtonPosition") < 1);
         Assert.Equal(225, Play.Data.credit);
         Assert.Equal(GameUIManager.Screens.Gameplayscreen, Play.Screen);
 
