@@ -120,11 +120,9 @@ public class StartTests
     public void Back_key_closes_the_open_panel_and_pauses_play_but_not_over_the_daily_gift()
     {
         Play.Start(null, () => PlayerPrefs.SetInt("DailyGiftPreviousDay", DateTime.UtcNow.DayOfYear - 1));
-        Play.Do("wait 1", "back");
-        Assert.True(Play.Shown("DailyGiftPanel"));
-        Play.Do("click GiftBox1", "wait 2", "click CollectButton");
-
-        Play.Do("click SettingsButton", "back");
+        Play.Do("wait 1", "click SettingsButton", "back");
+        Assert.True(Play.Shown("SettingsPanel"));
+        Play.Do("click GiftBox1", "wait 2", "click CollectButton", "back");
         Assert.False(Play.Shown("SettingsPanel"));
         Assert.Equal(GameUIManager.Screens.MainMenu, Play.Screen);
         Play.Do("click PlayButton", "back");
