@@ -142,41 +142,37 @@ public class GameUIManager : MonoBehaviour
 
     public void OpenPauseMeu()
     {
-        SoundManager.instance.PlaySwipemenu();
-        ActiveScreen = Screens.PauseMenu;
-        if (GameDataController.instance.gamestate == GameDataController.GameState.Playing)
-        {
-            GameDataController.instance.gamestate = GameDataController.GameState.Paused;
-        }
-
-        OpenPanel(PauseMenuPanel);
+        OpenMenu(Screens.PauseMenu, PauseMenuPanel);
     }
 
     public void ClosePauseMenu()
     {
-        SoundManager.instance.PlaySwipemenu();
-        ActiveScreen = Screens.Gameplayscreen;
-        if (GameDataController.instance.gamestate == GameDataController.GameState.Paused)
-        {
-            GameDataController.instance.gamestate = GameDataController.GameState.Playing;
-        }
-
-        ClosePanel(PauseMenuPanel);
+        CloseMenu(PauseMenuPanel);
     }
 
     public void OpenYesNoMenu()
     {
+        OpenMenu(Screens.YesNoMenu, YesNoMenuPanel);
+    }
+
+    public void CloseYesNoMenu()
+    {
+        CloseMenu(YesNoMenuPanel);
+    }
+
+    void OpenMenu(Screens screen, GameObject panel)
+    {
         SoundManager.instance.PlaySwipemenu();
-        ActiveScreen = Screens.YesNoMenu;
+        ActiveScreen = screen;
         if (GameDataController.instance.gamestate == GameDataController.GameState.Playing)
         {
             GameDataController.instance.gamestate = GameDataController.GameState.Paused;
         }
 
-        OpenPanel(YesNoMenuPanel);
+        OpenPanel(panel);
     }
 
-    public void CloseYesNoMenu()
+    void CloseMenu(GameObject panel)
     {
         SoundManager.instance.PlaySwipemenu();
         ActiveScreen = Screens.Gameplayscreen;
@@ -185,7 +181,7 @@ public class GameUIManager : MonoBehaviour
             GameDataController.instance.gamestate = GameDataController.GameState.Playing;
         }
 
-        ClosePanel(YesNoMenuPanel);
+        ClosePanel(panel);
     }
 
     public void UpdateScoreText()
