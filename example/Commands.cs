@@ -118,7 +118,7 @@ public static class Commands
         foreach (var graphic in Resources.FindObjectsOfTypeAll<Graphic>())
         {
             var shown = graphic is Text ? ((Text)graphic).text : graphic is TMP_Text ? ((TMP_Text)graphic).text : null;
-            if (!string.IsNullOrEmpty(shown) && graphic.gameObject.activeInHierarchy && graphic.GetComponentInParent<BoardItem>() == null)
+            if (!string.IsNullOrEmpty(shown) && graphic.gameObject.activeInHierarchy && graphic.GetComponentInParent<BoardItem>() == null && graphic.GetComponentInParent<BoardItem1>() == null)
                 text.AppendLine("text " + (graphic.name == "Text" ? graphic.transform.parent.name : graphic.name) + ": " + shown);
         }
         var buttons = Resources.FindObjectsOfTypeAll<Button>().Where(b => b.gameObject.activeInHierarchy && b.interactable && b.enabled);

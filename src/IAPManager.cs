@@ -75,12 +75,6 @@ public class IAPManager : MonoBehaviour, IStoreListener
 
     void BuyProduct(string id)
     {
-        if (controller == null)
-        {
-            Debug.Log("IAP not initialized, cannot buy " + id);
-            return;
-        }
-
         controller.InitiatePurchase(controller.products.WithID(id));
     }
 
@@ -106,12 +100,6 @@ public class IAPManager : MonoBehaviour, IStoreListener
 
     public void RestorePurchases()
     {
-        if (extensions == null)
-        {
-            Debug.Log("IAP not initialized, cannot restore");
-            return;
-        }
-
         extensions.GetExtension<IAppleExtensions>().RestoreTransactions(result =>
         {
             Debug.Log("RestorePurchases result: " + result);

@@ -122,10 +122,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.Start(this, routine);
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
         public void StopCoroutine(IEnumerator routine) { foreach (var c in Engine.cos) if (c.it == routine) c.done = true; }
-        public void StopAllCoroutines() { foreach (var c in Engine.cos) if (ReferenceEquals(c.mb, this)) c.done = true; }
         public void Invoke(string methodName, float time) => Engine.invs.Add((this, methodName, Engine.t + time));
-        public void CancelInvoke() => Engine.invs.RemoveAll(i => ReferenceEquals(i.mb, this));
-        public void CancelInvoke(string methodName) => Engine.invs.RemoveAll(i => ReferenceEquals(i.mb, this) && i.m == methodName);
     }
 
     public class Transform : Component
@@ -194,10 +191,7 @@ namespace UnityEngine
     {
         public static float time => (float)Engine.t;
         public static float deltaTime => 1f / 60;
-        public static float unscaledDeltaTime => deltaTime;
-        public static float unscaledTime => time;
         public static float realtimeSinceStartup => time;
-        public static int frameCount => Engine.frame;
     }
 
     public static class Engine
