@@ -278,7 +278,7 @@ namespace UnityEngine
             if (!scenes.TryGetValue(name, out var build)) { Debug.LogError("Scene '" + name + "' couldn't be loaded"); return; }
             var was = inFrame;
             inFrame = true;
-            foreach (var g in objects.ToArray()) if (!g.dead && g.tf.p == null && !g.ddol) Kill(g, true);
+            foreach (var g in objects.ToArray()) if (!g.dead && g.tf.p == null && !g.ddol) Kill(g);
             building = true;
             made.Clear();
             build();
@@ -386,17 +386,17 @@ namespace UnityEngine
             {
                 var o = kill[i].o;
                 kill.RemoveAt(i);
-                Kill(o, true);
+                Kill(o);
             }
         }
 
-        static void Kill(Object o, bool notify)
+        static void Kill(Object o)
         {
             if (o is null || o.dead || o is Transform) return;
             if (o is GameObject g)
             {
                 var all = g.Tree().ToArray();
-                if (notify) foreach (var x in all) foreach (var c in x.comps.ToArray()) if (c is Behaviour b && b.awoken) Call(b, "OnDestroy");
+                foreach (var x in all) foreach (var c in x.comps.ToArray()) if (c is Behaviour b && b.awoken) Call(b, "OnDestroy");
                 foreach (var x in all)
                 {
                     x.dead = true;
@@ -407,7 +407,7 @@ namespace UnityEngine
             }
             else if (o is Component c)
             {
-                if (notify && c is Behaviour b && b.awoken) Call(b, "OnDestroy");
+                if (c is Behaviour b && b.awoken) Call(b, "OnDestroy");
                 c.dead = true;
                 c.go?.comps.Remove(c);
                 if (c is Behaviour bb) behs.Remove(bb);
