@@ -47,10 +47,14 @@ public static class Commands
                 Engine.PointerClick(tile);
                 break;
             case "slide":
-                Find<Slider>(arg).value = float.Parse(words[2], CultureInfo.InvariantCulture);
+                var slider = Find<Slider>(arg);
+                if (slider == null) return "no slider " + arg;
+                slider.value = float.Parse(words[2], CultureInfo.InvariantCulture);
                 break;
             case "pick":
-                Find<Dropdown>(arg).value = int.Parse(words[2]);
+                var dropdown = Find<Dropdown>(arg);
+                if (dropdown == null) return "no dropdown " + arg;
+                dropdown.value = int.Parse(words[2]);
                 break;
             case "wait":
                 Engine.Wait(float.Parse(arg, CultureInfo.InvariantCulture));

@@ -28,6 +28,11 @@ public class AdsController : MonoBehaviour
     void RequestInterstitial()
     {
         interstitial = new InterstitialAd("ca-app-pub-3940256099942544/1033173712");
+        interstitial.OnAdClosed += (sender, args) =>
+        {
+            interstitial.Destroy();
+            RequestInterstitial();
+        };
         interstitial.LoadAd(new AdRequest.Builder().Build());
     }
 
@@ -57,14 +62,18 @@ public class AdsController : MonoBehaviour
 
     public void ShowInterstitial()
     {
-        if (GameDataController.instance.isAdsRemoved() || !interstitial.IsLoaded())
+        if (GameDataController.instance.isAdsRemoved())
         {
             return;
         }
 
+        if (!interstitial.IsLoaded())
+        {
+            RequestInterstitial();
+            return;
+        }
+
         interstitial.Show();
-        interstitial.Destroy();
-        RequestInterstitial();
     }
 
     public void ShowScreenTransitionsInterstitialAds()

@@ -163,6 +163,7 @@ public class BoardItem : MonoBehaviour,IPointerDownHandler,IPointerUpHandler,IPo
 		if (GameDataController.instance.gamestate == GameDataController.GameState.PausedForDelete)
 		{
 				FirebaseAnalytics.LogEvent("ce_booster_delete_click");
+				GameDataController.instance.gamestate = GameDataController.GameState.Paused;
 				BoardManager.instance.BoardItems[row, column] = null;
 				SoundManager.instance.PlaySoundFx("pop");
 				LeanTween.scale(gameObject, Vector2.zero, 0.4f).setEaseInBack().setOnComplete(() =>

@@ -618,7 +618,7 @@ public class BoardManager : MonoBehaviour
     {
         for (int i = 0; i < row; i++)
         {
-            for (int j = 0; j < column - 1; j++)
+            for (int j = 0; j < column; j++)
             {
                 BoardItems[i, j].GetComponent<BoardItem>().Popup();
                 yield return new WaitForSeconds(.1f);

@@ -109,7 +109,7 @@ public class BoardManagerForTutorial : MonoBehaviour
         {
             if (item != null)
             {
-                Destroy(item);
+                Destroy(item, 0.3f);
             }
         }
         BoardLocationsObjectsRemove.Clear();

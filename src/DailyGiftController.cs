@@ -74,7 +74,7 @@ public class DailyGiftController : MonoBehaviour
             yield return null;
         }
         string dailygiftkey = "DailyGiftPreviousDay";
-        int today = currentDate.DayOfYear;
+        int today = (currentDate - System.DateTime.MinValue).Days;
         int prev = PlayerPrefs.GetInt(dailygiftkey,0);
 
         int diff = Mathf.Abs(prev - today);

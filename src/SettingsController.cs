@@ -187,6 +187,7 @@ public class SettingsController : MonoBehaviour
         }).setEaseInBack().setOnComplete(() =>
         {
             SettingsPanel.gameObject.SetActive(false);
+            SettingsPanel.gameObject.transform.localScale = Vector2.one;
 
             FindObjectOfType<ShopController>().OpenShopPanel();
         });

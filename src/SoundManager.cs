@@ -112,6 +112,7 @@ public class SoundManager : MonoBehaviour
         soundEffectsAudioSource1.loop = true;
         soundEffectsAudioSource1.clip = Resources.Load<AudioClip>("Sounds/increasepoint");
         soundEffectsAudioSource1.Play();
+        CancelInvoke("StopIncreasePoint");
         Invoke("StopIncreasePoint", duration);
     }
     public void StopIncreasePoint()
@@ -122,6 +123,7 @@ public class SoundManager : MonoBehaviour
     public void PlayIncreaseCoin(float duration)
     {
         CollectNumberAudioSource.Play();
+        CancelInvoke("StopIncreaseCoin");
         Invoke("StopIncreaseCoin", duration);
     }
     public void StopIncreaseCoin()

@@ -123,6 +123,7 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
         public void StopCoroutine(IEnumerator routine) { foreach (var c in Engine.cos) if (c.it == routine) c.done = true; }
         public void Invoke(string methodName, float time) => Engine.invs.Add((this, methodName, Engine.t + time));
+        public void CancelInvoke(string methodName) => Engine.invs.RemoveAll(i => i.mb == this && i.m == methodName);
     }
 
     public class Transform : Component

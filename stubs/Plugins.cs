@@ -82,11 +82,13 @@ namespace GoogleMobileAds.Api
 
     public class InterstitialAd
     {
+        public static bool offline;
         bool loaded;
+        public event EventHandler<EventArgs> OnAdClosed;
         public InterstitialAd(string adUnitId) { }
-        public void LoadAd(AdRequest request) => loaded = true;
+        public void LoadAd(AdRequest request) => loaded = !offline;
         public bool IsLoaded() => loaded;
-        public void Show() { if (loaded) Debug.Log("AdMob interstitial shown"); loaded = false; }
+        public void Show() { if (loaded) { Debug.Log("AdMob interstitial shown"); loaded = false; OnAdClosed?.Invoke(this, EventArgs.Empty); } }
         public void Destroy() => loaded = false;
     }
 

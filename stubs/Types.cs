@@ -291,11 +291,12 @@ namespace UnityEngine
 
     public class WWW : IDisposable
     {
+        public static DateTime? now;
         public string url;
         public bool isDone = true;
         public Dictionary<string, string> responseHeaders = new Dictionary<string, string>
         {
-            ["date"] = DateTime.UtcNow.ToString("ddd, dd MMM yyyy HH:mm:ss 'GMT'", CultureInfo.InvariantCulture)
+            ["date"] = (now ?? DateTime.UtcNow).ToString("ddd, dd MMM yyyy HH:mm:ss 'GMT'", CultureInfo.InvariantCulture)
         };
         public WWW(string url) { this.url = url; }
         public void Dispose() { }

@@ -122,6 +122,19 @@ public class BoardTests
         Assert.True(Play.Logged("AdMob interstitial shown"));
         Play.Do("click SwapButton");
         Assert.Equal(GameDataController.GameState.PausedForSwapTwo, Play.Data.gamestate);
+
+        Play.Start(Chain, () =>
+        {
+            PlayerPrefs.SetInt("CurrentLevel5", 2);
+            PlayerPrefs.SetFloat("MergeCount5", 6);
+            GoogleMobileAds.Api.InterstitialAd.offline = true;
+        });
+        GoogleMobileAds.Api.InterstitialAd.offline = false;
+        Play.Do("click PlayButton", "drag 0,0 0,1");
+        LevelManager.instance.MergeCount = 8;
+        Play.Do("drag 0,2 0,1");
+        Assert.Equal(4, LevelManager.instance.CurrentLevel);
+        Assert.True(Play.Logged("AdMob interstitial shown"));
     }
 
     [Fact]

@@ -31,8 +31,11 @@ public class BoosterTests
         Assert.Equal(170, Play.Data.credit);
         Assert.Equal(GameDataController.GameState.Playing, Play.Data.gamestate);
 
-        Play.Do("click DeleteButton", "tap 1,0");
+        Play.Do("click DeleteButton");
+        Engine.PointerClick(Play.Tile(1, 0).gameObject);
+        Play.Do("tap 1,1");
         Assert.Equal(32, Play.Tile(1, 0).amount);
+        Assert.Equal(32, Play.Tile(1, 1).amount);
         Assert.Equal(130, Play.Data.credit);
         Assert.StartsWith("2,2,4,32,8,32,", PlayerPrefs.GetString("PuzzleState5"));
 

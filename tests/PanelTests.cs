@@ -24,6 +24,8 @@ public class PanelTests
         Play.Do("click NotificationButton");
         Assert.Equal(0, PlayerPrefs.GetInt("AllowNotification"));
         Assert.Equal("NotificationOff", Sprite("NotificationButton"));
+        Assert.Equal("no slider Missing", Commands.Do("slide Missing 1"));
+        Assert.Equal("no dropdown Missing", Commands.Do("pick Missing 1"));
         Play.Do("pick LanguageDropdown 7");
         Assert.Equal("tr", PlayerPrefs.GetString("language"));
         Assert.Equal("Oyna", Play.Text("PlayButton"));
@@ -33,6 +35,8 @@ public class PanelTests
 
         Play.Do("click SettingsButton", "click SettingsShopButton");
         Assert.True(Play.Shown("ShopPanel"));
+        Play.Do("click CloseShopButton", "click CloseWatchButton", "click SettingsButton");
+        Assert.Equal(Vector2.one, (Vector2)Play.Find("SettingsPanel").transform.localScale);
 
         Play.Start();
         Play.Do("click SettingsButton", "click TutorialButton");

@@ -22,6 +22,8 @@ static class Play
         UnityEngine.Screen.width = 1080;
         UnityEngine.Screen.height = 1920;
         Advertisement.ready = true;
+        GoogleMobileAds.Api.InterstitialAd.offline = false;
+        WWW.now = null;
         UnityPurchasing.ResetPaid();
         NotificationManager.Scheduled.Clear();
         UnityEngine.Random.InitState(7);

@@ -100,7 +100,11 @@ public class ShopTests
     [Fact]
     public void Daily_gift_on_a_later_day_pays_the_picked_box_or_double()
     {
-        Play.Start(null, () => PlayerPrefs.SetInt("DailyGiftPreviousDay", DateTime.UtcNow.DayOfYear - 1));
+        Play.Start(null, () => WWW.now = new DateTime(2026, 12, 30, 9, 0, 0, DateTimeKind.Utc));
+        Play.Do("wait 1");
+        Assert.False(Play.Shown("DailyGiftPanel"));
+        WWW.now = new DateTime(2027, 1, 2, 9, 0, 0, DateTimeKind.Utc);
+        Play.Restart();
         Play.Do("wait 1");
         Assert.True(Play.Shown("DailyGiftPanel"));
         Play.Do("click GiftBox2", "wait 2");
@@ -111,7 +115,7 @@ public class ShopTests
         Assert.Equal(200 + gift, Play.Data.credit);
         Assert.False(Play.Shown("DailyGiftPanel"));
 
-        Play.Start(null, () => PlayerPrefs.SetInt("DailyGiftPreviousDay", DateTime.UtcNow.DayOfYear - 1));
+        Play.Start(null, () => PlayerPrefs.SetInt("DailyGiftPreviousDay", (DateTime.UtcNow - DateTime.MinValue).Days - 1));
         Play.Do("wait 1", "click GiftBox1", "wait 2");
         gift = UnityEngine.Object.FindObjectOfType<DailyGiftController>().credittoadd;
         Play.Do("click DoubleCollectButton", "wait 2");
@@ -121,7 +125,9 @@ public class ShopTests
     [Fact]
     public void No_daily_gift_on_the_same_day()
     {
-        Play.Start(null, () => PlayerPrefs.SetInt("DailyGiftPreviousDay", DateTime.UtcNow.DayOfYear));
+        Play.Start(null, () => WWW.now = new DateTime(2027, 1, 1, 9, 0, 0, DateTimeKind.Utc));
+        Play.Do("wait 1");
+        Play.Restart();
         Play.Do("wait 1");
         Assert.False(Play.Shown("DailyGiftPanel"));
     }
