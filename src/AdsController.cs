@@ -27,12 +27,13 @@ public class AdsController : MonoBehaviour
 
     void RequestInterstitial()
     {
-        interstitial = new InterstitialAd("ca-app-pub-3940256099942544/1033173712");
-        interstitial.OnAdClosed += (sender, args) =>
+        if (interstitial != null)
         {
             interstitial.Destroy();
-            RequestInterstitial();
-        };
+        }
+
+        interstitial = new InterstitialAd("ca-app-pub-3940256099942544/1033173712");
+        interstitial.OnAdClosed += (sender, args) => RequestInterstitial();
         interstitial.LoadAd(new AdRequest.Builder().Build());
     }
 
