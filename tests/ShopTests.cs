@@ -115,7 +115,7 @@ public class ShopTests
         Assert.Equal(200 + gift, Play.Data.credit);
         Assert.False(Play.Shown("DailyGiftPanel"));
 
-        Play.Start(null, () => PlayerPrefs.SetInt("DailyGiftPreviousDay", (DateTime.UtcNow - DateTime.MinValue).Days - 1));
+        Play.Start(null, () => PlayerPrefs.SetInt("DailyGiftPreviousDay", 1));
         Play.Do("wait 1", "click GiftBox1", "wait 2");
         gift = UnityEngine.Object.FindObjectOfType<DailyGiftController>().credittoadd;
         Play.Do("click DoubleCollectButton", "wait 2");

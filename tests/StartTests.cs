@@ -119,7 +119,7 @@ public class StartTests
     [Fact]
     public void Back_key_closes_the_open_panel_and_pauses_play_but_not_over_the_daily_gift()
     {
-        Play.Start(null, () => PlayerPrefs.SetInt("DailyGiftPreviousDay", (DateTime.UtcNow - DateTime.MinValue).Days - 1));
+        Play.Start(null, () => PlayerPrefs.SetInt("DailyGiftPreviousDay", 1));
         Play.Do("wait 1", "click SettingsButton", "back");
         Assert.True(Play.Shown("SettingsPanel"));
         Play.Do("click GiftBox1", "wait 2", "click CollectButton", "back");
