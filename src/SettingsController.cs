@@ -188,6 +188,7 @@ public class SettingsController : MonoBehaviour
         {
             SettingsPanel.gameObject.SetActive(false);
             SettingsPanel.gameObject.transform.localScale = Vector2.one;
+            GameUIManager.instance.ActiveScreen = currentScreen;
 
             FindObjectOfType<ShopController>().OpenShopPanel();
         });

@@ -35,7 +35,9 @@ public class PanelTests
 
         Play.Do("click SettingsButton", "click SettingsShopButton");
         Assert.True(Play.Shown("ShopPanel"));
-        Play.Do("click CloseShopButton", "click CloseWatchButton", "click SettingsButton");
+        Play.Do("click CloseShopButton", "click CloseWatchButton");
+        Assert.Equal(GameUIManager.Screens.MainMenu, Play.Screen);
+        Play.Do("click SettingsButton");
         Assert.Equal(Vector2.one, (Vector2)Play.Find("SettingsPanel").transform.localScale);
 
         Play.Start();
