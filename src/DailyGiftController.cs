@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.Analytics;
 using UnityEngine.UI;
-using ILTween = LTDescr;
 
 public class DailyGiftController : MonoBehaviour
 {
@@ -24,9 +23,9 @@ public class DailyGiftController : MonoBehaviour
     GameObject selectedButton;
     public int credittoadd;
 
-    ILTween b1;
-    ILTween b2;
-    ILTween b3;
+    LTDescr b1;
+    LTDescr b2;
+    LTDescr b3;
 
     System.DateTime currentDate;
 
