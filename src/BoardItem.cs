@@ -335,7 +335,3 @@ public class BoardItem : MonoBehaviour,IPointerDownHandler,IPointerUpHandler,IPo
 		
 	}
 }
-
-internal class TextMeshProUGUI
-{
-}
