@@ -236,7 +236,7 @@ public class BoardItem : MonoBehaviour,IPointerDownHandler,IPointerUpHandler,IPo
 		column = toY;
 		
 		BoardManager.instance.BoardItems[row, column] = gameObject;
-		LeanTween.moveLocal(gameObject, (Vector2) BoardManager.instance.BoardLocations[toX, toY],
+		LeanTween.moveLocal(gameObject, BoardManager.instance.BoardLocations[toX, toY],
 				movetime)
 			.setEaseOutBounce().setOnComplete(() =>
 			{
@@ -257,7 +257,7 @@ public class BoardItem : MonoBehaviour,IPointerDownHandler,IPointerUpHandler,IPo
 			gameObject.transform.localPosition = BoardManager.instance.BoardLocations[BoardManager.instance.row-1, column] + 
 				new Vector2(0, 150);
 		}
-		LeanTween.moveLocal(gameObject, (Vector2) BoardManager.instance.BoardLocations[row, column],
+		LeanTween.moveLocal(gameObject, BoardManager.instance.BoardLocations[row, column],
 				movetime)
 			.setEaseOutBounce().setOnComplete(() =>
 			{
@@ -268,7 +268,7 @@ public class BoardItem : MonoBehaviour,IPointerDownHandler,IPointerUpHandler,IPo
 	{
 		float movetime = GameDataController.instance.AnimationDuration;
 
-		LeanTween.moveLocal(gameObject, (Vector2) BoardManager.instance.BoardLocations[row, column], movetime).setOnComplete(
+		LeanTween.moveLocal(gameObject, BoardManager.instance.BoardLocations[row, column], movetime).setOnComplete(
 			() =>
 			{
 			});
@@ -277,7 +277,7 @@ public class BoardItem : MonoBehaviour,IPointerDownHandler,IPointerUpHandler,IPo
 	public void MoveForShuffle()
 	{
 		float movetime = GameDataController.instance.AnimationDuration*2;
-		LeanTween.moveLocal(gameObject, (Vector2) BoardManager.instance.BoardLocations[row, column], movetime).setEaseInOutBack().setOnComplete(
+		LeanTween.moveLocal(gameObject, BoardManager.instance.BoardLocations[row, column], movetime).setEaseInOutBack().setOnComplete(
 			() =>
 			{
 			});

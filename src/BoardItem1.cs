@@ -115,7 +115,7 @@ public class BoardItem1 : MonoBehaviour,IPointerDownHandler,IPointerUpHandler,IP
 		row = toX;
 		column = toY;
 		BoardManagerForTutorial.instance.BoardItems[row, column] = gameObject;
-		LeanTween.moveLocal(gameObject, (Vector2) BoardManagerForTutorial.instance.BoardLocations[toX, toY], distance)
+		LeanTween.moveLocal(gameObject, BoardManagerForTutorial.instance.BoardLocations[toX, toY], distance)
 			.setEaseOutBounce().setOnComplete(() =>
 			{
 			});
@@ -127,7 +127,7 @@ public class BoardItem1 : MonoBehaviour,IPointerDownHandler,IPointerUpHandler,IP
 		distance = Mathf.Abs(4.5f - row) * GameDataController.instance.AnimationDuration;
 		distance = GameDataController.instance.AnimationDuration;
 		distance = 0.35f;
-		LeanTween.moveLocal(gameObject, (Vector2) BoardManagerForTutorial.instance.BoardLocations[row, column], distance)
+		LeanTween.moveLocal(gameObject, BoardManagerForTutorial.instance.BoardLocations[row, column], distance)
 			.setEaseOutBounce();
 	}
 
@@ -135,7 +135,7 @@ public class BoardItem1 : MonoBehaviour,IPointerDownHandler,IPointerUpHandler,IP
 	{
 		float distance = (BoardManagerForTutorial.instance.row - row) * (0.075f);
 		distance = GameDataController.instance.AnimationDuration;
-		LeanTween.moveLocal(gameObject, (Vector2) BoardManagerForTutorial.instance.BoardLocations[row, column], distance).setOnComplete(
+		LeanTween.moveLocal(gameObject, BoardManagerForTutorial.instance.BoardLocations[row, column], distance).setOnComplete(
 			() =>
 			{
 			});

@@ -55,7 +55,7 @@ public class BurstAnimationController : MonoBehaviour
             this.circles.Add(circle);
         }
 
-        RectTransform rt = (RectTransform)transform.GetComponent<RectTransform>();
+        RectTransform rt = transform.GetComponent<RectTransform>();
 
 
         LeanTween.value(this.gameObject, fdistancefrom, fdistanceto, 0.85f)
@@ -103,7 +103,7 @@ public class BurstAnimationController : MonoBehaviour
             this.circles.Add(circle);
         }
 
-        RectTransform rt = (RectTransform)transform.GetComponent<RectTransform>();
+        RectTransform rt = transform.GetComponent<RectTransform>();
 
         LeanTween.value(this.gameObject, fdistancefrom, fdistanceto, 0.5f)
             .setEaseOutExpo()
