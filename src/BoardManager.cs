@@ -834,10 +834,8 @@ public class BoardManager : MonoBehaviour
         tempPrefab.name = "BoardItem_" + row + "_" + column;
         tempPrefab.transform.SetParent(BoardPanel, false);
         tempPrefab.transform.localScale = Vector2.one;
-        Vector2 ofsetPos = Vector2.zero;
         tempPrefab.transform.localPosition =
-            BoardLocations[this.row - 1, column] +
-            ofsetPos;
+            BoardLocations[this.row - 1, column];
         tempPrefab.GetComponent<BoardItem>().MoveDown();
         BoardItems[row, column] = tempPrefab;
     }

@@ -408,10 +408,9 @@ public class GameDataController : MonoBehaviour
     {
         var Today = DateTime.Today;
         DateTime NotificationTime;
-        var ss = DateTime.Now;
         var day = 2;
 
-        if (ss.DayOfWeek == DayOfWeek.Thursday)
+        if (DateTime.Now.DayOfWeek == DayOfWeek.Thursday)
         {
             var corrected = Today.AddDays(day + 1);
             corrected = corrected.AddHours(11);

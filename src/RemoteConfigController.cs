@@ -13,7 +13,6 @@ public static class RemoteConfigController
     public static int LevelUpInterstitalShowIndex = 3;
     public static int cost_of_video = 25;
     public static bool rewardedVideo_order_unity_isfirst = true;
-    public static string ios_hide_ads_text = "";
     public static int android_numberspuzzle_coinpack1 = 100;
     public static int android_numberspuzzle_coinpack2 = 300;
     public static int android_numberspuzzle_coinpack3 = 600;

@@ -47,7 +47,6 @@ public class SettingsController : MonoBehaviour
         LocalizationController.instance.language = langids[DropDown.value];
         PlayerPrefs.SetString("language", LocalizationController.instance.language);
         LocalizationController.instance.LoadLocalizationData();
-        Transform tr = DropDown.GetComponentInParent<Canvas>().transform;
         Debug.Log("obje sayisi : " + Resources.FindObjectsOfTypeAll<LocalizedText>().Length);
         foreach (LocalizedText item in Resources.FindObjectsOfTypeAll<LocalizedText>())
         {

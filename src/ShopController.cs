@@ -350,7 +350,6 @@ public class ShopController : MonoBehaviour
     }
     IEnumerator AnimateCoinIAP(int coinGroup)
     {
-        string ios_hide_ads_text = RemoteConfigController.ios_hide_ads_text;
         int coinAmount = 0;
         switch (coinGroup)
         {
